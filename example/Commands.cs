@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>
+/// The typed commands: wait, tap, swipe, tilt, click, show, get and load. Touches and the
+/// accelerometer go to the engine through Input.Feed; game time moves only by whole frames.
+/// </summary>
+public static class Commands
+{
+    static Vector3 tilt;
+
+    public static void Execute(string line, TextWriter output)
+    {
+        var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return;
+        try
+        {
+            switch (words[0])
+            {
+                case "wait": Engine.Run(Number(words, 1)); break;
+                case "tap":
+                    var at = new Vector2(Number(words, 1), Number(words, 2));
+                    Touch(TouchPhase.Began, at);
+                    Touch(TouchPhase.Ended, at);
+                    break;
+                case "swipe":
+                    Vector2 from = new Vector2(Number(words, 1), Number(words, 2)), to = new Vector2(Number(words, 3), Number(words, 4));
+                    Touch(TouchPhase.Began, from);
+                    Touch(TouchPhase.Moved, to);
+                    Touch(TouchPhase.Ended, to);
+                    break;
+                case "tilt":
+                    tilt = new Vector3(Number(words, 1), Number(words, 2), Number(words, 3));
+                    Input.Feed(tilt);
+                    break;
+                case "click": Click(words, output); break;
+                case "show": Show(output); break;
+                case "get": Get(words, output); break;
+                case "load":
+                    SceneManager.LoadScene(string.Join(" ", words.Skip(1)));
+                    Engine.Step();
+                    break;
+                default: output.WriteLine("Unknown command '" + words[0] + "'. Commands: wait, tap, swipe, tilt, click, show, get, load."); break;
+            }
+        }
+        catch (CommandException e) { output.WriteLine(e.Message); }
+        finally { Input.Feed(tilt); }
+    }
+
+    class CommandException : Exception { public CommandException(string message) : base(message) { } }
+
+    static float Number(string[] words, int index)
+    {
+        if (index >= words.Length || !float.TryParse(words[index], NumberStyles.Float, CultureInfo.InvariantCulture, out float value))
+            throw new CommandException("'" + words[0] + "' needs a number in place " + index + ".");
+        return value;
+    }
+
+    /// <summary>One frame with the first finger in this phase at this point.</summary>
+    static void Touch(TouchPhase phase, Vector2 position)
+    {
+        Input.Feed(tilt, new UnityEngine.Touch { phase = phase, position = position });
+        Engine.Step();
+    }
+
+    /// <summary>The object at a path of names from a root, the active one first.</summary>
+    public static GameObject Find(string path)
+    {
+        var names = path.Split('/');
+        var found = Engine.Roots.Where(r => r.name == names[0])
+            .Select(r => names.Length == 1 ? r.transform : r.transform.Find(string.Join("/", names.Skip(1))))
+            .Where(t => t != null).Select(t => t.gameObject).OrderByDescending(g => g.activeInHierarchy).FirstOrDefault();
+        return found ?? throw new CommandException("Nothing is at '" + path + "'.");
+    }
+
+    public static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+
+    /// <summary>Calls the method as a button's, slider's or toggle's event would, after the click handlers.</summary>
+    static void Click(string[] words, TextWriter output)
+    {
+        if (words.Length < 3) throw new CommandException("Use: click PATH METHOD [ARG]");
+        var target = Find(words[1]);
+        string argument = words.Length > 3 ? string.Join(" ", words.Skip(3)) : null;
+        if (!target.activeInHierarchy) throw new CommandException("'" + words[1] + "' is not active.");
+        if (target.GetComponent<Selectable>() is Selectable s && !s.interactable) throw new CommandException("'" + words[1] + "' is not interactable.");
+        foreach (var m in target.GetComponentsInChildren<MonoBehaviour>(true).Where(c => c.gameObject == target))
+        {
+            var method = m.GetType().GetMethods().FirstOrDefault(x => x.Name == words[2] && x.GetParameters().Length == (argument == null ? 0 : 1)
+                && (argument == null || Convertible(argument, x.GetParameters()[0].ParameterType)));
+            if (method == null) continue;
+            foreach (var handler in target.GetComponentsInChildren<IPointerClickHandler>(true).Where(h => ((Component)h).gameObject == target))
+                handler.OnPointerClick(new PointerEventData());
+            try { method.Invoke(m, argument == null ? null : new[] { Convert(argument, method.GetParameters()[0].ParameterType) }); }
+            catch (TargetInvocationException e) { output.WriteLine(e.InnerException.GetType().Name + ": " + e.InnerException.Message); }
+            Engine.Step();
+            return;
+        }
+        throw new CommandException("No component on '" + words[1] + "' has a method " + words[2] + (argument == null ? "()." : "(" + argument + ")."));
+    }
+
+    static bool Convertible(string text, Type type)
+    {
+        try { Convert(text, type); return true; }
+        catch (Exception) { return false; }
+    }
+
+    static object Convert(string text, Type type) =>
+        type == typeof(string) ? text
+        : type == typeof(bool) ? bool.Parse(text)
+        : type.IsEnum ? Enum.Parse(type, text)
+        : System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+
+    /// <summary>The scene's name, each active Text with its path, and the labels drawn last frame.</summary>
+    static void Show(TextWriter output)
+    {
+        output.WriteLine("Scene: " + SceneManager.GetActiveScene().name);
+        foreach (var root in Engine.Roots.ToList())
+            foreach (var text in root.GetComponentsInChildren<Text>(false).Where(t => t.enabled))
+                output.WriteLine(PathOf(text.transform) + ": " + text.text);
+        foreach (var label in GUI.Labels) output.WriteLine("GUI: " + label);
+    }
+
+    /// <summary>get PATH COMPONENT.MEMBER: a field or property of a component of the object at PATH.</summary>
+    static void Get(string[] words, TextWriter output)
+    {
+        int dot = words.Length == 3 ? words[2].IndexOf('.') : -1;
+        if (dot < 0) throw new CommandException("Use: get PATH COMPONENT.MEMBER");
+        string typeName = words[2].Substring(0, dot), memberName = words[2].Substring(dot + 1);
+        var target = Find(words[1]);
+        var component = target.GetComponentsInChildren<Component>(true).FirstOrDefault(c => c.gameObject == target && IsNamed(c.GetType(), typeName))
+            ?? throw new CommandException("'" + words[1] + "' has no " + typeName + ".");
+        const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.FlattenHierarchy;
+        var type = component.GetType();
+        object value = type.GetProperty(memberName, all) is PropertyInfo p ? p.GetValue(component)
+            : type.GetField(memberName, all) is FieldInfo f ? f.GetValue(component)
+            : throw new CommandException(typeName + " has no member " + memberName + ".");
+        output.WriteLine(words[2] + " = " + (value is System.Collections.IEnumerable list && !(value is string)
+            ? string.Join(", ", list.Cast<object>()) : value));
+    }
+
+    static bool IsNamed(Type type, string name) => type != null && (type.Name == name || IsNamed(type.BaseType, name));
+}

@@ -1,0 +1,6 @@
+public static partial class Scenes
+{
+    static void MainMenu() { }
+    static void Game() { }
+    static void SensorTestScene() { }
+}
