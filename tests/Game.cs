@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Xunit;
 
 /// <summary>
 /// A run of the example in this process: a fresh data folder, every static of the game, the
@@ -54,6 +55,16 @@ public sealed class Game : IDisposable
         var output = new StringWriter();
         foreach (var line in lines) Commands.Execute(line, output);
         return output.ToString();
+    }
+
+    /// <summary>Steps frames until the condition holds, for at most that much game time.</summary>
+    public static void Until(Func<bool> condition, float seconds = 10)
+    {
+        for (int frames = (int)(seconds * 60); !condition(); frames--)
+        {
+            Assert.True(frames > 0, "The condition did not come about in " + seconds + " s of game time.");
+            Engine.Step();
+        }
     }
 
     public static T Find<T>(string path) where T : Component => Commands.Find(path).GetComponent<T>();
