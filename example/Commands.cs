@@ -83,12 +83,21 @@ public static class Commands
 
     public static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 
-    /// <summary>Calls the method as a button's, slider's or toggle's event would, after the click handlers.</summary>
+    /// <summary>
+    /// Calls the method as a button's, slider's or toggle's event would, after the click handlers;
+    /// SetActive true|false is the object's own, as an event can call it too.
+    /// </summary>
     static void Click(string[] words, TextWriter output)
     {
         if (words.Length < 3) throw new CommandException("Use: click PATH METHOD [ARG]");
         var target = Find(words[1]);
         string argument = words.Length > 3 ? string.Join(" ", words.Skip(3)) : null;
+        if (words[2] == nameof(GameObject.SetActive) && argument != null && Convertible(argument, typeof(bool)))
+        {
+            target.SetActive(bool.Parse(argument));
+            Engine.Step();
+            return;
+        }
         if (!target.activeInHierarchy) throw new CommandException("'" + words[1] + "' is not active.");
         if (target.GetComponent<Selectable>() is Selectable s && !s.interactable) throw new CommandException("'" + words[1] + "' is not interactable.");
         foreach (var m in target.GetComponentsInChildren<MonoBehaviour>(true).Where(c => c.gameObject == target))
@@ -128,22 +137,23 @@ public static class Commands
         foreach (var label in GUI.Labels) output.WriteLine("GUI: " + label);
     }
 
-    /// <summary>get PATH COMPONENT.MEMBER: a field or property of a component of the object at PATH.</summary>
+    /// <summary>get PATH COMPONENT.MEMBER[.MEMBER]: a field or property of a component of the object at PATH.</summary>
     static void Get(string[] words, TextWriter output)
     {
-        int dot = words.Length == 3 ? words[2].IndexOf('.') : -1;
-        if (dot < 0) throw new CommandException("Use: get PATH COMPONENT.MEMBER");
-        string typeName = words[2].Substring(0, dot), memberName = words[2].Substring(dot + 1);
+        var names = words.Length == 3 ? words[2].Split('.') : new string[0];
+        if (names.Length < 2) throw new CommandException("Use: get PATH COMPONENT.MEMBER");
         var target = Find(words[1]);
-        var component = target.GetComponentsInChildren<Component>(true).FirstOrDefault(c => c.gameObject == target && IsNamed(c.GetType(), typeName))
-            ?? throw new CommandException("'" + words[1] + "' has no " + typeName + ".");
+        object value = target.GetComponentsInChildren<Component>(true).FirstOrDefault(c => c.gameObject == target && IsNamed(c.GetType(), names[0]))
+            ?? throw new CommandException("'" + words[1] + "' has no " + names[0] + ".");
         const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.FlattenHierarchy;
-        var type = component.GetType();
-        object value = type.GetProperty(memberName, all) is PropertyInfo p ? p.GetValue(component)
-            : type.GetField(memberName, all) is FieldInfo f ? f.GetValue(component)
-            : throw new CommandException(typeName + " has no member " + memberName + ".");
-        output.WriteLine(words[2] + " = " + (value is System.Collections.IEnumerable list && !(value is string)
-            ? string.Join(", ", list.Cast<object>()) : value));
+        foreach (var name in names.Skip(1))
+        {
+            var type = value?.GetType() ?? throw new CommandException(name + " of null.");
+            value = type.GetProperty(name, all) is PropertyInfo p ? p.GetValue(value)
+                : type.GetField(name, all) is FieldInfo f ? f.GetValue(value)
+                : throw new CommandException(type.Name + " has no member " + name + ".");
+        }
+        output.WriteLine(words[2] + " = " + (value is System.Collections.IList list ? string.Join(", ", list.Cast<object>()) : value));
     }
 
     static bool IsNamed(Type type, string name) => type != null && (type.Name == name || IsNamed(type.BaseType, name));

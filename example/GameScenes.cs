@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    static AudioClip Clip(string name) => new AudioClip { name = name };
+    static AudioClip Clip(string name) => new AudioClip { name = name, length = 1 };
 
     static Sprite Art(string name) => new Sprite { name = name };
 
@@ -135,6 +135,118 @@ public static partial class Scenes
         Label("NotNow", over.rateUsMessage, "not_now", "ui_text_1");
     }
 
-    static void MainMenu() { }
+    static Slider SliderIn(string name, Component parent, bool snapping)
+    {
+        var slider = Add<Slider>(name, parent);
+        if (snapping) slider.gameObject.AddComponent<UISliderSnap>();
+        return slider;
+    }
+
+    static UIGameSettings.SliderSelection Selection(string name, Component parent, string left, string right)
+    {
+        var selection = new UIGameSettings.SliderSelection { slider = SliderIn(name, parent, true) };
+        selection.leftImage = Picture("Left", selection.slider, "ui_button");
+        Label("Text", selection.leftImage, left, "ui_text_1");
+        selection.rightImage = Picture("Right", selection.slider, "ui_button");
+        Label("Text", selection.rightImage, right, "ui_text_1");
+        return selection;
+    }
+
+    static void MainMenu()
+    {
+        var canvas = Canvas();
+        canvas.gameObject.AddComponent<LoadAudioVolumes>();
+        Picture("Background", canvas, "ui_background").gameObject.AddComponent<SetGraphicAlpha>().startAlpha = 0.8f;
+        var menu = Add<MainMenuController>("Menu", canvas);
+        menu.camera = MainCamera(new Vector3(0, 1, -3)).transform;
+        menu.animator = menu.gameObject.AddComponent<Animator>();
+        menu.gameObject.AddComponent<UIButtonClickSound>();
+
+        menu.mainMenu = Panel("MainPanel", menu, 1080, 1920);
+        foreach (var item in new[] { "play", "cards", "records", "options" }) Label(item, menu.mainMenu, item, "ui_text_1");
+        Label("Special", menu.mainMenu, "special_text").gameObject.AddComponent<SpecialTextTranslation>().translations = new[]
+        {
+            new SpecialTextTranslation.Translation { sceneName = "brazil", specialText = "Samba football!" },
+            new SpecialTextTranslation.Translation { sceneName = "halloween", specialText = "Boo! Keep it up!" },
+        };
+        menu.adsFreeButton = Panel("AdsFree", menu.mainMenu, 200, 100);
+        Label("Text", menu.adsFreeButton, "ads_free", "ui_text_1");
+        Label("Text", Add<FacebookManager>("Share", menu.mainMenu), "share", "ui_text_1");
+        var moreGames = Add<MoreGamesLink>("MoreGames", menu.mainMenu);
+        moreGames.gameImage = Picture("Image", moreGames);
+        moreGames.games = new[]
+        {
+            new MoreGamesLink.GameSett { name = "Free Kicks", storeId = "com.example.freekicks", image = Art("free kicks") },
+            new MoreGamesLink.GameSett { name = "Penalties", storeId = "com.example.penalties", image = Art("penalties") },
+        };
+        Label("Text", moreGames, "more_games", "ui_text_1");
+        moreGames.gameObject.AddComponent<UIButtonClickSound>();
+
+        menu.settings0Menu = Panel("SettingsPanel", menu, 1080, 1920);
+        var settings = menu.settings0Menu.gameObject.AddComponent<UIGameSettings>();
+        var tutorial = menu.settings0Menu.gameObject.AddComponent<UITutorialMenu>();
+        menu.settings0Menu.gameObject.AddComponent<UIButtonClickSound>();
+        tutorial.gameSettings = Panel("GameSettings", menu.settings0Menu, 1080, 1920);
+        settings.hand = Selection("Hand", tutorial.gameSettings, "left_handed", "right_handed");
+        settings.moviments = Selection("Moviments", tutorial.gameSettings, "no_moviments", "moviments");
+        settings.difficulty = Selection("Difficulty", tutorial.gameSettings, "easy", "hard");
+        settings.sensibility = Panel("Sensitivity", tutorial.gameSettings, 800, 100);
+        Label("Text", settings.sensibility, "sensitivity");
+        settings.sensibilitySlider = SliderIn("Slider", settings.sensibility, false);
+        var style = Add<StyleIndicatorAnimation>("StyleIndicator", tutorial.gameSettings);
+        style.pointer = Panel("Pointer", Panel("Bar", style, 40, 400), 40, 20);
+        style.starParticle = Particles("StarEffect", style);
+        style.trashParticle = Particles("TrashEffect", style);
+        Label("Play", tutorial.gameSettings, "play", "ui_text_1");
+        tutorial.tutorial = Panel("Tutorial", menu.settings0Menu, 1080, 1920);
+        Label("Text", tutorial.tutorial, "tutorial");
+        Label("GotIt", tutorial.tutorial, "got_it", "ui_text_1");
+        tutorial.computerTutorial = Panel("ComputerTutorial", menu.settings0Menu, 1080, 1920);
+        Label("Text", tutorial.computerTutorial, "computer_tutorial");
+
+        menu.ballsMenu = Panel("CardsPanel", menu, 1080, 1920);
+        Cards(menu.ballsMenu, canvas);
+
+        menu.recordsMenu = Panel("RecordsPanel", menu, 1080, 1920);
+        var records = menu.recordsMenu.gameObject.AddComponent<UIRecordsMenu>();
+        menu.recordsMenu.gameObject.AddComponent<UIButtonClickSound>();
+        var easy = Panel("Easy", records, 500, 1000);
+        Label("Title", easy, "easy_mode");
+        records.easyModeTexts = Enumerable.Range(1, 10).Select(i => Label(i.ToString(), easy, "points")).ToArray();
+        var hard = Panel("Hard", records, 500, 1000);
+        Label("Title", hard, "hard_mode");
+        records.hardModeTexts = Enumerable.Range(1, 10).Select(i => Label(i.ToString(), hard, "points")).ToArray();
+        records.worldwideButton = Add<Button>("Worldwide", records);
+        Label("Text", records.worldwideButton, "worldwide", "ui_text_1");
+
+        menu.optionsMenu = Panel("OptionsPanel", menu, 1080, 1920);
+        var options = menu.optionsMenu.gameObject.AddComponent<UIOptionsMenu>();
+        menu.optionsMenu.gameObject.AddComponent<UIButtonClickSound>();
+        options.musicVolumeSlider = SliderIn("Music", options, false);
+        Label("Text", options.musicVolumeSlider, "music");
+        options.soundsVolumeSlider = SliderIn("Sounds", options, false);
+        Label("Text", options.soundsVolumeSlider, "sounds");
+        options.showTutorialToggle = Add<Toggle>("ShowTutorial", options);
+        Label("Text", options.showTutorialToggle, "show_tutorial");
+        Add<Scrollbar>("Scrollbar", options).gameObject.AddComponent<UIScrollbarSnap>().points = 3;
+        var languages = Add<ItemsSnap>("Languages", options);
+        var list = languages.GetComponent<ScrollRect>();
+        list.viewport = Panel("Viewport", languages, 600, 200);
+        list.content = Panel("Content", list.viewport, 600, 560);
+        list.content.gameObject.AddComponent<VerticalLayoutGroup>().spacing = 20;
+        foreach (var language in new[] { "english", "portuguese", "spanish" })
+            ((RectTransform)Label(language, list.content, language).transform).sizeDelta = new Vector2(600, 173.3f);
+        Label("Language", options, "language");
+
+        var coins = Add<UICoinsDisplay>("Coins", canvas);
+        coins.animator = coins.gameObject.AddComponent<Animator>();
+        coins.coinSound = Sound("CoinSound", coins, Clip("coin"));
+        coins.text = Label("Text", coins, "points");
+        GooglePlayGames(canvas, records);
+    }
+
+    static void Cards(RectTransform panel, Canvas canvas) { }
+
+    static void GooglePlayGames(Canvas canvas, UIRecordsMenu records) { }
     static void SensorTestScene() { }
 }
