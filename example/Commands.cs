@@ -84,7 +84,8 @@ public static class Commands
     public static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 
     /// <summary>
-    /// Calls the method as a button's, slider's or toggle's event would, after the click handlers;
+    /// Calls the method on each component that has it, as a button's, slider's or toggle's event would,
+    /// after the click handlers;
     /// SetActive true|false is the object's own, as an event can call it too.
     /// </summary>
     static void Click(string[] words, TextWriter output)
@@ -100,15 +101,17 @@ public static class Commands
         }
         if (!target.activeInHierarchy) throw new CommandException("'" + words[1] + "' is not active.");
         if (target.GetComponent<Selectable>() is Selectable s && !s.interactable) throw new CommandException("'" + words[1] + "' is not interactable.");
-        foreach (var m in target.GetComponentsInChildren<MonoBehaviour>(true).Where(c => c.gameObject == target))
+        var calls = target.GetComponentsInChildren<MonoBehaviour>(true).Where(c => c.gameObject == target)
+            .Select(c => (c, method: c.GetType().GetMethods().FirstOrDefault(x => x.Name == words[2] && x.GetParameters().Length == (argument == null ? 0 : 1)
+                && (argument == null || Convertible(argument, x.GetParameters()[0].ParameterType)))))
+            .Where(call => call.method != null).ToList();
+        if (calls.Count > 0)
         {
-            var method = m.GetType().GetMethods().FirstOrDefault(x => x.Name == words[2] && x.GetParameters().Length == (argument == null ? 0 : 1)
-                && (argument == null || Convertible(argument, x.GetParameters()[0].ParameterType)));
-            if (method == null) continue;
             foreach (var handler in target.GetComponentsInChildren<IPointerClickHandler>(true).Where(h => ((Component)h).gameObject == target))
                 handler.OnPointerClick(new PointerEventData());
-            try { method.Invoke(m, argument == null ? null : new[] { Convert(argument, method.GetParameters()[0].ParameterType) }); }
-            catch (TargetInvocationException e) { output.WriteLine(e.InnerException.GetType().Name + ": " + e.InnerException.Message); }
+            foreach (var (component, method) in calls)
+                try { method.Invoke(component, argument == null ? null : new[] { Convert(argument, method.GetParameters()[0].ParameterType) }); }
+                catch (TargetInvocationException e) { output.WriteLine(e.InnerException.GetType().Name + ": " + e.InnerException.Message); }
             Engine.Step();
             return;
         }

@@ -32,10 +32,11 @@ public static partial class Scenes
         return display;
     }
 
-    static UIParticleSystem Particles(string name, Component parent, bool playOnEnabled = false)
+    static UIParticleSystem Particles(string name, Component parent, bool playOnEnabled = false, bool loop = true)
     {
         var particles = Add<UIParticleSystem>(name, parent);
         particles.playOnEnabled = playOnEnabled;
+        particles.loop = loop;
         return particles;
     }
 
@@ -125,7 +126,7 @@ public static partial class Scenes
         over.panelRoot = Panel("Panel", over, 800, 600);
         over.GameOverText = Label("GameOver", over.panelRoot, "game_over");
         over.moneyWonText = Label("MoneyWon", over.panelRoot, "coins");
-        over.coinsParticle = Particles("CoinsEffect", over.panelRoot, playOnEnabled: true);
+        over.coinsParticle = Particles("CoinsEffect", over.panelRoot, playOnEnabled: true, loop: false);
         Label("Restart", over.panelRoot, "restart", "ui_text_1");
         Label("Exit", over.panelRoot, "exit", "ui_text_1");
         over.rateUsMessage = Panel("RateUs", over, 800, 400, active: false);
@@ -245,8 +246,115 @@ public static partial class Scenes
         GooglePlayGames(canvas, records);
     }
 
-    static void Cards(RectTransform panel, Canvas canvas) { }
+    /// <summary>A carousel: a ScrollRect whose content, with a VerticalLayoutGroup, holds the cards.</summary>
+    static UIItemSnap Carousel(string name, Component parent)
+    {
+        var snap = Add<UIItemSnap>(name, parent);
+        var scroll = snap.GetComponent<ScrollRect>();
+        scroll.viewport = Panel("Viewport", snap, 320, 460);
+        scroll.content = Panel("Content", scroll.viewport, 320, 460);
+        var layout = scroll.content.gameObject.AddComponent<VerticalLayoutGroup>();
+        layout.spacing = 40;
+        layout.padding = new RectOffset { top = 20, bottom = 20 };
+        return snap;
+    }
 
-    static void GooglePlayGames(Canvas canvas, UIRecordsMenu records) { }
+    static UILuckyMachine Machine(string name, Component parent, RectTransform store, RectTransform root)
+    {
+        var machine = Add<UILuckyMachine>(name, parent, active: false);
+        machine.storeMenu = store;
+        machine.menuRoot = root;
+        machine.roulettes = Enumerable.Range(1, 3).Select(i =>
+        {
+            var reel = Picture("Reel" + i, machine);
+            return new UILuckyMachine.Roulette { image = reel, animator = reel.gameObject.AddComponent<Animator>() };
+        }).ToArray();
+        machine.leverImage = Picture("Lever", machine);
+        machine.leverNormalSprite = Art("lever");
+        machine.leverPulledSprite = Art("lever pulled");
+        machine.backgroundSound = Sound("BackgroundSound", machine);
+        machine.backgroundSound.loop = true;
+        machine.rouletteSound = Sound("RouletteSound", machine);
+        machine.leverSound = Sound("LeverSound", machine);
+        machine.wonSound = Sound("WonSound", machine);
+        machine.noCoinsSound = Sound("NoCoinsSound", machine);
+        machine.hitSprite = Art("hit");
+        machine.coinSprite = Art("coin");
+        machine.nothingSprite = Art("nothing");
+        Label("Spin", machine, "spin", "ui_text_1");
+        return machine;
+    }
+
+    static void Cards(RectTransform panel, Canvas canvas)
+    {
+        var tabs = panel.gameObject.AddComponent<UITabMenu>();
+        var yours = Carousel("Yours", panel);
+        var store = Carousel("Store", panel);
+        var cards = panel.gameObject.AddComponent<UICardsMenu>();
+        panel.gameObject.AddComponent<UIButtonClickSound>();
+        tabs.tabs = new[]
+        {
+            new UITabMenu.Tab { mainArea = (RectTransform)yours.transform, buttonBackground = Picture("YoursTab", panel, "ui_panel_2") },
+            new UITabMenu.Tab { mainArea = (RectTransform)store.transform, buttonBackground = Picture("StoreTab", panel, "ui_panel_2") },
+        };
+        Label("Text", tabs.tabs[0].buttonBackground, "yours", "ui_text_1");
+        Label("Text", tabs.tabs[1].buttonBackground, "store", "ui_text_1");
+        cards.yoursItemSelection = yours;
+        cards.storeItemSelection = store;
+        cards.yoursCardsArea = yours.GetComponent<ScrollRect>().content;
+        cards.storeCardsArea = store.GetComponent<ScrollRect>().content;
+        cards.getOnGooglePlayMessage = Panel("GetOnGooglePlay", panel, 800, 300, active: false);
+        Label("Text", cards.getOnGooglePlayMessage, "get_on_google_play");
+        cards.selectButton = Add<Button>("Select", panel);
+        cards.selectImage = cards.selectButton.gameObject.AddComponent<Image>();
+        cards.selectText = Label("Text", cards.selectButton, "select", "ui_text_1");
+        cards.selectSprite = Art("select");
+        cards.buySprite = Art("buy");
+
+        var storeMenu = Add<UIStoreMenu>("StoreMenu", canvas, active: false);
+        storeMenu.gameObject.AddComponent<UIButtonClickSound>();
+        storeMenu.purchaser = storeMenu.gameObject.AddComponent<Purchaser>();
+        storeMenu.videoRewardButton = Add<Button>("Video", storeMenu);
+        storeMenu.videoRewardText = Label("Text", storeMenu.videoRewardButton, "load", "ui_text_1");
+        storeMenu.storeButtons = Panel("Packs", storeMenu, 1000, 1200, active: false);
+        storeMenu.prices = Enumerable.Range(1, 8).Select(i => Label("Price" + i, storeMenu.storeButtons, "loading", "ui_text_1")).ToArray();
+        storeMenu.loadingStoreText = (RectTransform)Label("Loading", storeMenu, "loading").transform;
+        Label("Restore", storeMenu, "restore_purchases", "ui_text_1");
+        Label("Close", storeMenu, "close", "ui_text_1");
+
+        var lucky = Add<UILuckyMachineMenu>("LuckyMachine", canvas, active: false);
+        lucky.gameObject.AddComponent<UIButtonClickSound>();
+        cards.luckyMachineMenu = lucky;
+        lucky.mainPanel = Panel("Machines", lucky, 1000, 1400);
+        var root = (RectTransform)lucky.transform;
+        var machines = Enumerable.Range(0, 4).Select(level => Machine("Level" + level, lucky.mainPanel, (RectTransform)storeMenu.transform, root)).ToArray();
+        (lucky.machineLevel0, lucky.machineLevel1, lucky.machineLevel2, lucky.machineLevel3) = (machines[0], machines[1], machines[2], machines[3]);
+        lucky.coinsParticle = Particles("CoinsEffect", lucky, loop: false);
+        Label("Close", lucky, "close", "ui_text_1");
+
+        var unlocked = Add<UICardUnlockedScreen>("CardUnlocked", canvas, active: false);
+        unlocked.winnerSound = Sound("WinnerSound", unlocked);
+        unlocked.cardParent = Panel("Card", unlocked, 600, 840);
+        Label("Text", unlocked, "card_unlocked");
+        lucky.cardUnlockedScreen = unlocked;
+
+        var secret = Add<SecretCardUnlocker>("SecretCards", canvas);
+        secret.cardUnlockedScreen = unlocked;
+        secret.cardsMenu = cards;
+    }
+
+    static void GooglePlayGames(Canvas canvas, UIRecordsMenu records)
+    {
+        var manager = Add<GooglePlayGamesManager>("GooglePlayGames", canvas);
+        manager.gameObject.AddComponent<UIButtonClickSound>();
+        manager.userText = Label("User", manager, "hello");
+        manager.userImage = Picture("Picture", manager);
+        manager.logginMenu = Panel("Login", manager, 900, 600, active: false);
+        Label("Text", manager.logginMenu, "sign_in_message");
+        Label("SignIn", manager.logginMenu, "sign_in", "ui_text_1");
+        Label("Close", manager.logginMenu, "close", "ui_text_1");
+        manager.loginErrorMessage = Panel("LoginError", manager, 900, 300, active: false);
+        Label("Text", manager.loginErrorMessage, "sign_in_error");
+    }
     static void SensorTestScene() { }
 }

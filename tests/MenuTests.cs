@@ -203,7 +203,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void GraphicAlphaComesFromTheThemeAndIsNotCompounded()
+    public void GraphicAndTabAlphaComeFromTheThemeAndAreNotCompounded()
     {
         using var game = Menu();
         var background = Game.Find<SetGraphicAlpha>("Canvas/Background");
@@ -213,5 +213,10 @@ public class MenuTests
         background.SetAlpha(0.5f);
         Assert.Equal(0.5f, image.color.a, 3);
         Assert.Equal(MainSettings.scenes[0].theme.backgroundColor.r, image.color.r);
+
+        game.Run("click Canvas/Menu SetMenu 2", "click Canvas/Menu/CardsPanel SetTab 1", "click Canvas/Menu/CardsPanel SetTab 1");
+        Assert.Equal(0.5f, Game.Find<Image>("Canvas/Menu/CardsPanel/YoursTab").color.a, 3);
+        Assert.Equal(1f, Game.Find<Image>("Canvas/Menu/CardsPanel/StoreTab").color.a, 3);
+        Assert.False(Commands.Find("Canvas/Menu/CardsPanel/Yours").activeSelf);
     }
 }
