@@ -356,5 +356,43 @@ public static partial class Scenes
         manager.loginErrorMessage = Panel("LoginError", manager, 900, 300, active: false);
         Label("Text", manager.loginErrorMessage, "sign_in_error");
     }
-    static void SensorTestScene() { }
+    static Rigidbody Ball(string name, Vector3 position)
+    {
+        var ball = Add<Rigidbody>(name);
+        ball.transform.position = position;
+        return ball;
+    }
+
+    /// <summary>The developers' scene: the kick prototypes, each with its own ball, and the sensor graph.</summary>
+    static void SensorTestScene()
+    {
+        var camera = MainCamera(new Vector3(0, 1.2f, -1.6f));
+        Add<SensorTest>("SensorTest");
+
+        var old = Add<GameBehavior_Old>("GameBehaviorOld");
+        old.camera = camera;
+        old.ball = Ball("OldBall", new Vector3(0, 1.8f, 1)).gameObject;
+        old.cameraPosition = New("CameraPosition").transform;
+        old.cameraPosition.position = new Vector3(0, 1, -2);
+        old.trailEffect = Add<TrailRenderer>("Trail");
+        var character = Add<Animator>("Character");
+        old.character = character.gameObject;
+        character.gameObject.AddComponent<CharacterBehavior>();
+        var look = character.gameObject.AddComponent<TesteCode>();
+        look.characterRoot = character.transform;
+        look.head = New("Head", character).transform;
+        look.head.localPosition = new Vector3(0, 1.6f, 0);
+        look.target = old.ball.transform;
+
+        var control = Ball("PlayerControlBall", new Vector3(-1, 0.4f, 1)).gameObject.AddComponent<PlayerControl>();
+        control.ball = control.GetComponent<Rigidbody>();
+        control.debug = true;
+        Ball("BallKickBall", new Vector3(-0.5f, 0.4f, 1)).gameObject.AddComponent<BallKick>();
+        Ball("BallKickerBall", new Vector3(0.5f, 0.4f, 1)).gameObject.AddComponent<BallKicker>();
+        var control2 = Add<BallAttributes>("PlayerControl2Ball");
+        control2.transform.position = new Vector3(1, 0.4f, 1);
+        var reach = control2.gameObject.AddComponent<PlayerControl2>();
+        reach.ball = control2;
+        reach.reachCurve = new AnimationCurve(new Keyframe(0, 0.5f), new Keyframe(1, 1));
+    }
 }
