@@ -232,11 +232,11 @@ public static partial class Scenes
         Add<Scrollbar>("Scrollbar", options).gameObject.AddComponent<UIScrollbarSnap>().points = 3;
         var languages = Add<ItemsSnap>("Languages", options);
         var list = languages.GetComponent<ScrollRect>();
-        list.viewport = Panel("Viewport", languages, 600, 200);
-        list.content = Panel("Content", list.viewport, 600, 560);
+        list.viewport = Panel("Viewport", languages, 600, 180);
+        list.content = Panel("Content", list.viewport, 600, 580);
         list.content.gameObject.AddComponent<VerticalLayoutGroup>().spacing = 20;
         foreach (var language in new[] { "english", "portuguese", "spanish" })
-            ((RectTransform)Label(language, list.content, language).transform).sizeDelta = new Vector2(600, 173.3f);
+            ((RectTransform)Label(language, list.content, language).transform).sizeDelta = new Vector2(600, 180);
         Label("Language", options, "language");
 
         var coins = Add<UICoinsDisplay>("Coins", canvas);

@@ -540,9 +540,8 @@ public class GameBehavior : SceneSingleton<GameBehavior>
         }
 
         float maxHeightToKickMinusMinHeightToKick = maxKickHeight - minKickHeight;
-        // nextMoviment was cleared at 1118, so this is always false and every kick uses the full
-        // height range.
-        bool controlType = nextMoviment == Moviments.ATW_In || nextMoviment == Moviments.ATW_Out || nextMoviment == Moviments.TradeFoot_And_ATW;
+        // A trick kick gets the lower half of the height range.
+        bool controlType = lastNextMoviment == Moviments.ATW_In || lastNextMoviment == Moviments.ATW_Out || lastNextMoviment == Moviments.TradeFoot_And_ATW;
         
         float theKickHeight = Random.Range(minKickHeight, minKickHeight + (controlType ? (maxHeightToKickMinusMinHeightToKick / 2) : maxHeightToKickMinusMinHeightToKick));
 

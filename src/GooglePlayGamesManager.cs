@@ -140,7 +140,7 @@ public class GooglePlayGamesManager : MonoBehaviour
         // rest of the app run.
         if(!recordUpdatedEasyMode)
         {
-            Social.ReportScore(GameSettings.MainSettings.recordsEasyMode[0], "EASY_MODE_LEADERBOARD_ID", success =>
+            Social.ReportScore(GameSettings.MainSettings.recordsEasyMode[0], GPGSIds.leaderboard_easy_mode, success =>
             {
                 recordUpdatedEasyMode = success;
             });
@@ -148,7 +148,7 @@ public class GooglePlayGamesManager : MonoBehaviour
         
         if(!recordUpdatedHardMode)
         {
-            Social.ReportScore(GameSettings.MainSettings.recordsHardMode[0], "HARD_MODE_LEADERBOARD_ID", success =>
+            Social.ReportScore(GameSettings.MainSettings.recordsHardMode[0], GPGSIds.leaderboard_hard_mode, success =>
             {
                 recordUpdatedHardMode = success;
             });

@@ -77,7 +77,7 @@ public class ItemsSnap : MonoBehaviour, IBeginDragHandler, IEndDragHandler, IEve
             {
                 // Height of one item: content height minus the gaps, split evenly among the items.
                 float spacing = (scrollRect.content.sizeDelta.y - (items.Length - 1) * layout.spacing) / items.Length;
-                normalizedPosition = margin - selectedItem * (spacing + layout.spacing);
+                normalizedPosition = -margin + selectedItem * (spacing + layout.spacing);
 
                 // Dividing deltaTime by snapLerp makes the glide frame-rate aware; a smaller
                 // snapLerp snaps faster.
@@ -101,7 +101,7 @@ public class ItemsSnap : MonoBehaviour, IBeginDragHandler, IEndDragHandler, IEve
         float spacing = (scrollRect.content.sizeDelta.y - (items.Length - 1) * layout.spacing) / items.Length;
 
         // Jumps straight to the item with no glide; Awake uses it to start on item 0.
-        scrollRect.content.localPosition = new Vector3(scrollRect.content.localPosition.x, margin - selectedItem * (spacing + layout.spacing));
+        scrollRect.content.localPosition = new Vector3(scrollRect.content.localPosition.x, -margin + selectedItem * (spacing + layout.spacing));
     }
 
     public void OnBeginDrag(PointerEventData eventData)

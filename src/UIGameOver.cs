@@ -106,7 +106,7 @@ public class UIGameOver : MonoBehaviour {
                     newRecordText.text = Language.GetString("highest_score_ever");
                     audioSource.clip = goldTrophySound;
 
-                    GooglePlayGamesManager.AddScoreToLeaderboard(MainSettings.difficultHard ? "YOUR_LEADERBOARD_ID_WITH_OBSTACLES" : "YOUR_LEADERBOARD_ID_WITHOUT_OBSTACLES", GameBehavior.points);
+                    GooglePlayGamesManager.AddScoreToLeaderboard(MainSettings.difficultHard ? GPGSIds.leaderboard_hard_mode : GPGSIds.leaderboard_easy_mode, GameBehavior.points);
                 } else if (i == 1) {
                     ballImage.color = Color.white;
                     trophyImage.sprite = silverTrophySprite;

@@ -36,6 +36,9 @@ public class UIGameSettings : MonoBehaviour {
 
     void Start () {
 
+        // Stored before the sliders are set, so that the slider shows what is played.
+        MainSettings.doMoviments = true;
+
         // Slider 0 means left-handed and 1 means right-handed, the reverse of the other toggles.
         hand.slider.value = (MainSettings.leftHanded ? 0f:1f);
         moviments.slider.value = (MainSettings.doMoviments ? 1f:0f);
@@ -45,10 +48,6 @@ public class UIGameSettings : MonoBehaviour {
     	hand.Update(hand.slider.value);
         moviments.Update(moviments.slider.value);
         difficulty.Update(difficulty.slider.value);
-
-        // Runs after the slider was set from the old value, so movement is stored as on whatever
-        // the slider shows.
-        MainSettings.doMoviments = true;
     }
 
     void Update () {
