@@ -9,21 +9,18 @@ using UnityEngine.SocialPlatforms;
 
 namespace GooglePlayGames.BasicApi
 {
+    /// <summary>Nothing here depends on the configuration.</summary>
     public struct PlayGamesClientConfiguration
     {
-        public bool savedGames;
-
         public class Builder
         {
-            bool savedGames;
-            public Builder EnableSavedGames() { savedGames = true; return this; }
-            public PlayGamesClientConfiguration Build() => new PlayGamesClientConfiguration { savedGames = savedGames };
+            public Builder EnableSavedGames() => this;
+            public PlayGamesClientConfiguration Build() => new PlayGamesClientConfiguration();
         }
     }
 
     public class Achievement
     {
-        public string Id { get; set; }
         public bool IsUnlocked { get; set; }
     }
 }
@@ -79,6 +76,6 @@ namespace GooglePlayGames
         }
 
         public Achievement GetAchievement(string achievementId) =>
-            new Achievement { Id = achievementId, IsUnlocked = achievements.Contains(achievementId) };
+            new Achievement { IsUnlocked = achievements.Contains(achievementId) };
     }
 }

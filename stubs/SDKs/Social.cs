@@ -7,7 +7,6 @@ namespace UnityEngine.SocialPlatforms
     public interface ILocalUser
     {
         bool authenticated { get; }
-        string userName { get; }
         void Authenticate(Action<bool> callback);
     }
 
@@ -23,7 +22,6 @@ namespace UnityEngine.SocialPlatforms
     {
         public ILocalUser localUser => this;
         public bool authenticated => false;
-        public string userName => "";
         public void Authenticate(Action<bool> callback) => callback(false);
         public void ReportScore(long score, string board, Action<bool> callback) => callback(false);
         public void ShowLeaderboardUI() => Debug.Log("ShowLeaderboardUI: no social platform is active.");

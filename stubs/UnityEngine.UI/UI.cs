@@ -92,7 +92,6 @@ namespace UnityEngine.UI
     {
         public List<UIVertex> vertices = new List<UIVertex>();
         public List<int> indices = new List<int>();
-        public int currentVertCount => vertices.Count;
         public void Clear() { vertices.Clear(); indices.Clear(); }
         public void AddVert(UIVertex v) => vertices.Add(v);
         public void AddTriangle(int a, int b, int c) { indices.Add(a); indices.Add(b); indices.Add(c); }

@@ -251,7 +251,6 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         Color32[] pixels;
-        public Texture2D() : this(8, 8) { }
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
         public Texture2D(int width, int height, TextureFormat format, bool mipChain)
         {
@@ -320,13 +319,11 @@ namespace UnityEngine
     }
 
     /// <summary>No network here: done at once, with a blank texture.</summary>
-    public class WWW : IDisposable
+    public class WWW
     {
-        public WWW(string url) { this.url = url; }
-        public string url { get; }
+        public WWW(string url) { }
         public bool isDone => true;
         public Texture2D texture => new Texture2D(8, 8);
-        public void Dispose() { }
     }
 
     public static class RenderSettings
@@ -352,7 +349,7 @@ namespace UnityEngine
         public static void Vertex(Vector3 v) { }
     }
 
-    public enum EventType { MouseDown = 0, Repaint = 7, Layout = 8 }
+    public enum EventType { Repaint = 7 }
 
     public class Event
     {

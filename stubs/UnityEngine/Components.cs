@@ -85,7 +85,6 @@ namespace UnityEngine
         public void SetIKPositionWeight(AvatarIKGoal goal, float value) { var g = Goal(goal); g.positionWeight = value; goals[goal] = g; }
         public void SetIKRotationWeight(AvatarIKGoal goal, float value) { var g = Goal(goal); g.rotationWeight = value; goals[goal] = g; }
         public Vector3 GetIKPosition(AvatarIKGoal goal) => Goal(goal).position;
-        public float GetIKPositionWeight(AvatarIKGoal goal) => Goal(goal).positionWeight;
 
         (Vector3 position, Quaternion rotation, float positionWeight, float rotationWeight) Goal(AvatarIKGoal goal) =>
             goals.TryGetValue(goal, out var g) ? g : (Vector3.zero, Quaternion.identity, 0, 0);
@@ -121,10 +120,9 @@ namespace UnityEngine.Audio
 
     public class AudioMixerGroup : Object { }
 
+    /// <summary>Mixes nothing here.</summary>
     public class AudioMixerSnapshot : Object
     {
-        /// <summary>The snapshot last transitioned to.</summary>
-        public static AudioMixerSnapshot current { get; private set; }
-        public void TransitionTo(float timeToReach) { current = this; }
+        public void TransitionTo(float timeToReach) { }
     }
 }

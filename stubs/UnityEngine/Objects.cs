@@ -46,10 +46,7 @@ namespace UnityEngine
             Engine.components.OfType<T>().FirstOrDefault(c => c && ((Component)(Object)c).gameObject.activeInHierarchy);
     }
 
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)Activator.CreateInstance(typeof(T), true);
-    }
+    public class ScriptableObject : Object { }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
@@ -163,7 +160,7 @@ namespace UnityEngine
         }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform m_parent;
         internal List<Transform> children = new List<Transform>();
@@ -193,7 +190,6 @@ namespace UnityEngine
         public Transform root => m_parent == null ? this : m_parent.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         Vector3 lossyScale => m_parent == null ? localScale : Vector3.Scale(m_parent.lossyScale, localScale);
 
