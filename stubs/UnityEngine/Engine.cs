@@ -190,13 +190,14 @@ namespace UnityEngine
             }
             else if ((obj as GameObject ?? (obj as Transform)?.gameObject) is GameObject go && !go.destroyed)
             {
-                go.transform.parent = null;
-                roots.Remove(go);
                 foreach (var g in go.Walk(true).ToList())
                 {
                     g.destroyed = true;
                     foreach (var part in g.components) part.destroyed = true;
                 }
+                go.transform.m_parent?.children.Remove(go.transform);
+                go.transform.m_parent = null;
+                roots.Remove(go);
                 foreach (var co in coroutines) if (co.owner.destroyed) co.done = true;
             }
             else obj.destroyed = true;
