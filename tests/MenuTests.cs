@@ -147,7 +147,7 @@ public class MenuTests
     {
         using var game = Menu();
         game.Run("click Canvas/Menu/MainPanel/Share ShareScreenshot");
-        var png = File.ReadAllBytes(Path.Combine(game.DataPath, "Keepy Uppy Champion Screenshot.png"));
+        var png = File.ReadAllBytes(Directory.GetFiles(game.DataPath, "*.png").Single());
         Assert.Equal(new byte[] { 137, 80, 78, 71 }, png.Take(4));
         Assert.Equal(new byte[] { 0, 0, 4, 56, 0, 0, 7, 128 }, png.Skip(16).Take(8)); // 1080 x 1920
 
