@@ -29,7 +29,7 @@ public class UILanguageMenu : MonoBehaviour {
             languageText.text = "Português";
             break;
         case "spanish":
-            languageText.text = "Espãnol";
+            languageText.text = "Español";
             break;
         }
     }

@@ -33,7 +33,9 @@ public class StartTests
     public void LaterStartGoesStraightToTheMainMenu()
     {
         using var game = new Game();
-        game.Run("wait 5", "click Canvas/LanguageMenu SetLanguage spanish", "click Canvas/LanguageMenu Continue", "wait 5");
+        game.Run("wait 5", "click Canvas/LanguageMenu SetLanguage spanish");
+        Assert.Equal("Español", Game.Find<Text>("Canvas/LanguageMenu/Language").text);
+        game.Run("click Canvas/LanguageMenu Continue", "wait 5");
         game.Start();
         game.Run("wait 1.1");
         Assert.Equal("Loading", Game.Scene);
