@@ -72,13 +72,13 @@ namespace UnityEngine
                 fixedSteps++;
                 Time.time = fixedSteps * Time.fixedDeltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
-                CallAll("FixedUpdate", true);
+                CallAll("FixedUpdate");
                 Physics.Step(Time.fixedDeltaTime);
             }
             Time.time = now;
             Time.deltaTime = FrameTime;
             StartPending();
-            CallAll("Update", true);
+            CallAll("Update");
             foreach (var c in coroutines.ToList())
                 if (!(c.wait is WaitForEndOfFrame) && c.frame != Time.frameCount) c.Advance();
             foreach (var p in invokes.Where(p => p.time <= Time.time + 1e-5f).ToList())
@@ -88,11 +88,11 @@ namespace UnityEngine
             }
             foreach (var c in Live().Where(c => c.GetComponent<Animator>() is Animator a && a.enabled).ToList())
                 Call(c, "OnAnimatorIK");
-            CallAll("LateUpdate", true);
+            CallAll("LateUpdate");
             foreach (var g in Live().OfType<UI.Graphic>().ToList()) g.Rebuild();
             GUI.labels.Clear();
             Event.current = new Event { type = EventType.Repaint };
-            CallAll("OnGUI", true);
+            CallAll("OnGUI");
             foreach (var c in coroutines.Where(c => c.wait is WaitForEndOfFrame).ToList()) c.Advance();
             foreach (var o in destroyQueue.ToList()) DestroyNow(o);
             destroyQueue.Clear();
@@ -117,9 +117,10 @@ namespace UnityEngine
         static IEnumerable<MonoBehaviour> Live() =>
             components.OfType<MonoBehaviour>().Where(c => !c.destroyed && c.awoken && c.enabled && c.gameObject.activeInHierarchy);
 
-        static void CallAll(string name, bool startedOnly)
+        /// <summary>Calls the method on each live, started behaviour that is still live when its turn comes.</summary>
+        static void CallAll(string name)
         {
-            foreach (var c in Live().Where(c => c.started || !startedOnly).ToList())
+            foreach (var c in Live().Where(c => c.started).ToList())
                 if (!c.destroyed && c.enabled && c.gameObject.activeInHierarchy) Call(c, name);
         }
 
