@@ -28,8 +28,6 @@ public static partial class Scenes
         return go;
     }
 
-    static GameObject New(string name, GameObject parent, bool active = true) => New(name, parent.transform, active);
-
     static T Add<T>(string name, Component parent = null, bool active = true) where T : Component => New(name, parent, active).AddComponent<T>();
 
     static RectTransform Panel(string name, Component parent, float width, float height, bool active = true)

@@ -165,7 +165,15 @@ namespace UnityEngine
             if (b.enabled && !b.destroyed) Call(b, "OnEnable");
         }
 
-        internal static void Activated(GameObject go)
+        /// <summary>After SetActive or a new parent: wakes or enables what came active, stops the coroutines of what did not.</summary>
+        internal static void ActiveChanged(GameObject go, bool was)
+        {
+            if (go.isPrefab || building || was == go.activeInHierarchy) return;
+            if (was) Deactivated(go);
+            else Activated(go);
+        }
+
+        static void Activated(GameObject go)
         {
             foreach (var g in go.Walk(false).ToList())
                 foreach (var b in g.components.OfType<Behaviour>().ToList())
@@ -176,7 +184,7 @@ namespace UnityEngine
                 }
         }
 
-        internal static void Deactivated(GameObject go)
+        static void Deactivated(GameObject go)
         {
             var gone = go.Walk(true).SelectMany(g => g.components).ToHashSet();
             foreach (var c in coroutines) if (gone.Contains(c.owner)) c.done = true;

@@ -75,9 +75,7 @@ namespace UnityEngine
             if (activeSelf == value) return;
             bool was = activeInHierarchy;
             activeSelf = value;
-            if (isPrefab || Engine.building) return;
-            if (!was && activeInHierarchy) Engine.Activated(this);
-            else if (was && !activeInHierarchy) Engine.Deactivated(this);
+            Engine.ActiveChanged(this, was);
         }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
@@ -181,9 +179,7 @@ namespace UnityEngine
                 m_parent = value;
                 if (value != null) value.children.Add(this);
                 else if (!gameObject.isPrefab) Engine.roots.Add(gameObject);
-                if (gameObject.isPrefab || Engine.building) return;
-                if (!was && gameObject.activeInHierarchy) Engine.Activated(gameObject);
-                else if (was && !gameObject.activeInHierarchy) Engine.Deactivated(gameObject);
+                Engine.ActiveChanged(gameObject, was);
             }
         }
 
