@@ -156,15 +156,15 @@ public class RoundTests
     }
 
     [Fact]
-    public void HardModeHalvesTheWindowAndWithoutMovementsItsTopIsLowered()
+    public void WithoutMovementsTheWindowsTopIsLowered()
     {
-        using (var game = Play())
-            Assert.Equal(0.72f, Behavior.maxHeight2Kick * Behavior.noMovsHgt2KckMultiply, 3);
-        using (var game = new Game(languageChosen: true))
+        foreach (bool moviments in new[] { false, true })
         {
-            MainSettings.difficultHard = true;
-            game.Run("load Game", "wait 0.1");
-            Assert.Equal(0.5f, Behavior.maxHeight2Kick, 3);
+            using var game = Play(moviments: moviments);
+            game.Run("tap 500 500");
+            Game.Until(() => BallHeight < 0.85f);
+            Behavior.Kick();
+            Assert.Equal(moviments ? 1 : 0, GameBehavior.points);
         }
     }
 
