@@ -10,7 +10,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
-/// The typed commands: wait, tap, swipe, tilt, click, show, get and load. Touches and the
+/// The typed commands: wait, tap, swipe, tilt, click, show, get, load and drag. Touches and the
 /// accelerometer go to the engine through Input.Feed; game time moves only by whole frames.
 /// </summary>
 public static class Commands
@@ -48,7 +48,8 @@ public static class Commands
                     SceneManager.LoadScene(string.Join(" ", words.Skip(1)));
                     Engine.Step();
                     break;
-                default: output.WriteLine("Unknown command '" + words[0] + "'. Commands: wait, tap, swipe, tilt, click, show, get, load."); break;
+                case "drag": Drag(words); break;
+                default: output.WriteLine("Unknown command '" + words[0] + "'. Commands: wait, tap, swipe, tilt, click, show, get, load, drag."); break;
             }
         }
         catch (CommandException e) { output.WriteLine(e.Message); }
@@ -99,16 +100,14 @@ public static class Commands
             Engine.Step();
             return;
         }
-        if (!target.activeInHierarchy) throw new CommandException("'" + words[1] + "' is not active.");
-        if (target.GetComponent<Selectable>() is Selectable s && !s.interactable) throw new CommandException("'" + words[1] + "' is not interactable.");
-        var calls = target.GetComponentsInChildren<MonoBehaviour>(true).Where(c => c.gameObject == target)
+        Reach(target, words[1]);
+        var calls = Own<MonoBehaviour>(target)
             .Select(c => (c, method: c.GetType().GetMethods().FirstOrDefault(x => x.Name == words[2] && x.GetParameters().Length == (argument == null ? 0 : 1)
                 && (argument == null || Convertible(argument, x.GetParameters()[0].ParameterType)))))
             .Where(call => call.method != null).ToList();
         if (calls.Count > 0)
         {
-            foreach (var handler in target.GetComponentsInChildren<IPointerClickHandler>(true).Where(h => ((Component)h).gameObject == target))
-                handler.OnPointerClick(new PointerEventData());
+            foreach (var handler in Own<IPointerClickHandler>(target)) handler.OnPointerClick(new PointerEventData());
             foreach (var (component, method) in calls)
                 try { method.Invoke(component, argument == null ? null : new[] { Convert(argument, method.GetParameters()[0].ParameterType) }); }
                 catch (TargetInvocationException e) { output.WriteLine(e.InnerException.GetType().Name + ": " + e.InnerException.Message); }
@@ -116,6 +115,44 @@ public static class Commands
             return;
         }
         throw new CommandException("No component on '" + words[1] + "' has a method " + words[2] + (argument == null ? "()." : "(" + argument + ")."));
+    }
+
+    /// <summary>A finger reaches only an active, interactable object.</summary>
+    static void Reach(GameObject target, string path)
+    {
+        if (!target.activeInHierarchy) throw new CommandException("'" + path + "' is not active.");
+        if (target.GetComponent<Selectable>() is Selectable s && !s.interactable) throw new CommandException("'" + path + "' is not interactable.");
+    }
+
+    /// <summary>The object's own components of that type, not its children's.</summary>
+    static List<T> Own<T>(GameObject target) => target.GetComponentsInChildren<T>(true).Where(c => ((Component)(object)c).gameObject == target).ToList();
+
+    /// <summary>
+    /// drag PATH AMOUNT: pointer down and begin drag, then the Slider's or Scrollbar's value set to
+    /// AMOUNT or the ScrollRect's content moved AMOUNT along y, then end drag and pointer up, a frame
+    /// after each.
+    /// </summary>
+    static void Drag(string[] words)
+    {
+        if (words.Length != 3) throw new CommandException("Use: drag PATH AMOUNT");
+        float amount = Number(words, 2);
+        var target = Find(words[1]);
+        Slider slider = target.GetComponent<Slider>();
+        Scrollbar scrollbar = target.GetComponent<Scrollbar>();
+        ScrollRect scroll = target.GetComponent<ScrollRect>();
+        if (!slider && !scrollbar && !scroll) throw new CommandException("'" + words[1] + "' has no Slider, Scrollbar or ScrollRect to drag.");
+        Reach(target, words[1]);
+        var pointer = new PointerEventData();
+        Own<IPointerDownHandler>(target).ForEach(h => h.OnPointerDown(pointer));
+        Own<IBeginDragHandler>(target).ForEach(h => h.OnBeginDrag(pointer));
+        Engine.Step();
+        if (slider) slider.value = amount;
+        else if (scrollbar) scrollbar.value = amount;
+        else scroll.content.localPosition += new Vector3(0, amount);
+        Engine.Step();
+        Own<IEndDragHandler>(target).ForEach(h => h.OnEndDrag(pointer));
+        Own<IPointerUpHandler>(target).ForEach(h => h.OnPointerUp(pointer));
+        Engine.Step();
     }
 
     static bool Convertible(string text, Type type)

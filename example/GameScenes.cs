@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Audio;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 public static partial class Scenes
@@ -136,16 +137,18 @@ public static partial class Scenes
         Label("NotNow", over.rateUsMessage, "not_now", "ui_text_1");
     }
 
-    static Slider SliderIn(string name, Component parent, bool snapping)
+    /// <summary>A slider whose onValueChanged calls the handler, as the editor wires it.</summary>
+    static Slider SliderIn(string name, Component parent, bool snapping, UnityAction<float> changed)
     {
         var slider = Add<Slider>(name, parent);
         if (snapping) slider.gameObject.AddComponent<UISliderSnap>();
+        slider.onValueChanged.AddListener(changed);
         return slider;
     }
 
-    static UIGameSettings.SliderSelection Selection(string name, Component parent, string left, string right)
+    static UIGameSettings.SliderSelection Selection(string name, Component parent, string left, string right, UnityAction<float> changed)
     {
-        var selection = new UIGameSettings.SliderSelection { slider = SliderIn(name, parent, true) };
+        var selection = new UIGameSettings.SliderSelection { slider = SliderIn(name, parent, true, changed) };
         selection.leftImage = Picture("Left", selection.slider, "ui_button");
         Label("Text", selection.leftImage, left, "ui_text_1");
         selection.rightImage = Picture("Right", selection.slider, "ui_button");
@@ -188,12 +191,12 @@ public static partial class Scenes
         var tutorial = menu.settings0Menu.gameObject.AddComponent<UITutorialMenu>();
         menu.settings0Menu.gameObject.AddComponent<UIButtonClickSound>();
         tutorial.gameSettings = Panel("GameSettings", menu.settings0Menu, 1080, 1920);
-        settings.hand = Selection("Hand", tutorial.gameSettings, "left_handed", "right_handed");
-        settings.moviments = Selection("Moviments", tutorial.gameSettings, "no_moviments", "moviments");
-        settings.difficulty = Selection("Difficulty", tutorial.gameSettings, "easy", "hard");
+        settings.hand = Selection("Hand", tutorial.gameSettings, "left_handed", "right_handed", settings.HandSliderChanged);
+        settings.moviments = Selection("Moviments", tutorial.gameSettings, "no_moviments", "moviments", settings.MovimentsSliderChanged);
+        settings.difficulty = Selection("Difficulty", tutorial.gameSettings, "easy", "hard", settings.DifficultySliderChanged);
         settings.sensibility = Panel("Sensitivity", tutorial.gameSettings, 800, 100);
         Label("Text", settings.sensibility, "sensitivity");
-        settings.sensibilitySlider = SliderIn("Slider", settings.sensibility, false);
+        settings.sensibilitySlider = SliderIn("Slider", settings.sensibility, false, settings.SensitivitySliderChanged);
         var style = Add<StyleIndicatorAnimation>("StyleIndicator", tutorial.gameSettings);
         style.pointer = Panel("Pointer", Panel("Bar", style, 40, 400), 40, 20);
         style.starParticle = Particles("StarEffect", style);
@@ -223,9 +226,9 @@ public static partial class Scenes
         menu.optionsMenu = Panel("OptionsPanel", menu, 1080, 1920);
         var options = menu.optionsMenu.gameObject.AddComponent<UIOptionsMenu>();
         menu.optionsMenu.gameObject.AddComponent<UIButtonClickSound>();
-        options.musicVolumeSlider = SliderIn("Music", options, false);
+        options.musicVolumeSlider = SliderIn("Music", options, false, options.SetMusicVolume);
         Label("Text", options.musicVolumeSlider, "music");
-        options.soundsVolumeSlider = SliderIn("Sounds", options, false);
+        options.soundsVolumeSlider = SliderIn("Sounds", options, false, options.SetSoundsVolume);
         Label("Text", options.soundsVolumeSlider, "sounds");
         options.showTutorialToggle = Add<Toggle>("ShowTutorial", options);
         Label("Text", options.showTutorialToggle, "show_tutorial");

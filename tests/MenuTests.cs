@@ -53,10 +53,6 @@ public class MenuTests
         Assert.False(Panel("SettingsPanel/GameSettings").activeSelf);
         game.Run("click Canvas/Menu/SettingsPanel SetShowTutorial false", "click Canvas/Menu SetMenu 0", "wait 2", "click Canvas/Menu SetMenu 1");
         Assert.True(Panel("SettingsPanel/GameSettings").activeSelf);
-        var hand = Game.Find<Slider>("Canvas/Menu/SettingsPanel/GameSettings/Hand");
-        hand.value = 0.3f;
-        game.Run("wait 2");
-        Assert.Equal(0f, hand.value, 2);
         game.Run("click Canvas/Menu/SettingsPanel HandSliderChanged 0", "click Canvas/Menu/SettingsPanel MovimentsSliderChanged 1",
             "click Canvas/Menu/SettingsPanel DifficultySliderChanged 1", "click Canvas/Menu/SettingsPanel SensitivitySliderChanged 0.3");
         var theme = MainSettings.scenes[0].theme;
@@ -74,6 +70,24 @@ public class MenuTests
         Assert.True(Commands.Find("Canvas/GameScreen/Feet").activeSelf);
         Assert.Equal("LeftSide", Commands.Find("Canvas/GameScreen/LeftSide/ConductBar").transform.parent.name);
         Assert.Equal(-1f, Commands.Find("Canvas/GameScreen/LeftSide/ConductBar").transform.localScale.x);
+    }
+
+    [Fact]
+    public void ADraggedSliderSnapsToItsEndAndADraggedCarouselToTheNextCard()
+    {
+        using var game = new Game(languageChosen: true);
+        MainSettings.scenes[1].released = true;
+        game.Run("wait 4.2", "click Canvas/Menu SetMenu 1", "wait 2", "click Canvas/Menu/SettingsPanel/Tutorial SetActive false",
+            "click Canvas/Menu/SettingsPanel/GameSettings SetActive true", "drag Canvas/Menu/SettingsPanel/GameSettings/Hand 0.3", "wait 1");
+        Assert.Equal(0f, Game.Find<Slider>("Canvas/Menu/SettingsPanel/GameSettings/Hand").value, 1);
+        Assert.Equal(1f, Game.Find<Image>("Canvas/Menu/SettingsPanel/GameSettings/Hand/Left").color.a, 1);
+        Assert.True(MainSettings.leftHanded);
+        Assert.Contains("has no Slider, Scrollbar or ScrollRect", game.Run("drag Canvas/Menu/SettingsPanel 0.3"));
+
+        game.Run("click Canvas/Menu SetMenu 2", "wait 2", "drag Canvas/Menu/CardsPanel/Yours 460", "wait 1");
+        Assert.Equal(1, Game.Find<UIItemSnap>("Canvas/Menu/CardsPanel/Yours").selectedItem);
+        game.Run("click Canvas/Menu/CardsPanel Select", "wait 0.1");
+        Assert.Equal(1, MainSettings.currentScene);
     }
 
     [Fact]
@@ -105,10 +119,8 @@ public class MenuTests
         Assert.True(mixer.GetFloat("game_musics", out float full));
         Assert.Equal(0, full, 3);
 
-        var scrollbar = Game.Find<Scrollbar>("Canvas/Menu/OptionsPanel/Scrollbar");
-        scrollbar.value = 0.4f;
-        game.Run("wait 2");
-        Assert.Equal(0.5f, scrollbar.value, 2);
+        game.Run("drag Canvas/Menu/OptionsPanel/Scrollbar 0.4", "wait 2");
+        Assert.Equal(0.5f, Game.Find<Scrollbar>("Canvas/Menu/OptionsPanel/Scrollbar").value, 2);
 
         game.Run("click Canvas/Menu/OptionsPanel SetLanguage spanish", "wait 0.1");
         Assert.Contains("Canvas/Menu/MainPanel/play: Jugar", game.Run("show"));

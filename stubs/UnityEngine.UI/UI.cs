@@ -1,8 +1,10 @@
 // Stand-in for Unity's UI package (UnityEngine.UI, UnityEngine.EventSystems, Canvas and
 // CanvasRenderer): graphics keep their colour and rebuild their mesh at the end of a frame while
-// dirty; the controls hold plain values, and setting a value from code fires no event.
+// dirty; the controls hold plain values, and a slider's or scrollbar's change is raised to its
+// listeners, from code too.
 using System;
 using System.Collections.Generic;
+using UnityEngine.Events;
 
 namespace UnityEngine
 {
@@ -113,6 +115,15 @@ namespace UnityEngine.UI
     {
         public bool interactable = true;
         public ColorBlock colors = ColorBlock.defaultColorBlock;
+
+        /// <summary>A slider's or scrollbar's value, kept in 0..1; a change is raised to the listeners.</summary>
+        protected static void Set(ref float field, float value, UnityEvent<float> changed)
+        {
+            value = Mathf.Clamp01(value);
+            if (field == value) return;
+            field = value;
+            changed.Invoke(value);
+        }
     }
 
     public class Button : Selectable { }
@@ -125,13 +136,15 @@ namespace UnityEngine.UI
     public class Slider : Selectable
     {
         [SerializeField] float m_Value;
-        public float value { get => m_Value; set => m_Value = Mathf.Clamp01(value); }
+        public UnityEvent<float> onValueChanged = new UnityEvent<float>();
+        public float value { get => m_Value; set => Set(ref m_Value, value, onValueChanged); }
     }
 
     public class Scrollbar : Selectable
     {
         [SerializeField] float m_Value;
-        public float value { get => m_Value; set => m_Value = Mathf.Clamp01(value); }
+        public UnityEvent<float> onValueChanged = new UnityEvent<float>();
+        public float value { get => m_Value; set => Set(ref m_Value, value, onValueChanged); }
     }
 
     public class ScrollRect : MonoBehaviour
@@ -151,6 +164,18 @@ namespace UnityEngine.UI
     {
         public RectOffset padding = new RectOffset();
         public float spacing;
+    }
+}
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    public class UnityEvent<T0>
+    {
+        readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+        public void AddListener(UnityAction<T0> call) => listeners.Add(call);
+        public void Invoke(T0 arg0) { foreach (var call in listeners.ToArray()) call(arg0); }
     }
 }
 
