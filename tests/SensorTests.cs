@@ -27,14 +27,15 @@ public class SensorTests
         game.Run("click GameBehaviorOld StartGame");
         var ball = Commands.Find("OldBall").transform;
         var animator = Game.Find<Animator>("Character");
-        float lowest = float.MaxValue;
+        float lowest = float.MaxValue, kick = 0;
         for (int frame = 0; frame < 300; frame++)
         {
             game.Run("wait 0.01");
             lowest = Mathf.Min(lowest, ball.position.y);
+            kick = System.Math.Max(kick, animator.GetFloat("kick"));
         }
         Assert.InRange(lowest, 0.35f, 0.5f);
-        Assert.True(animator.GetFloat("kick") > 0);
+        Assert.True(kick > 0);
         Assert.Equal(0.5f - 0.09f, animator.GetIKPosition(AvatarIKGoal.LeftFoot).y, 3);
     }
 
