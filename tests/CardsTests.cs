@@ -219,11 +219,6 @@ public class CardsTests
         Assert.Contains("Leaderboards:", game.Log);
         Assert.Contains(": 42", game.Log);
 
-        PlayGamesPlatform.Instance.UnlockAchievement(GPGSIds.achievement_brazil_card, _ => { });
-        typeof(GooglePlayGamesManager).GetMethod("LoadCards", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Game.Find<GooglePlayGamesManager>("Canvas/GooglePlayGames"), null);
-        Assert.True(MainSettings.scenes[3].released);
-        Assert.False(MainSettings.scenes[2].released);
-
         MainSettings.scenes[2].released = true; // as if its unlock had failed
         MainSettings.scenes[2].updatedWithCloud = false;
         game.Run("wait 10.1");
@@ -233,6 +228,26 @@ public class CardsTests
         game.Run("wait 4.2");
         Assert.True(Social.localUser.authenticated);
         Assert.False(At("Canvas/GooglePlayGames/Login").activeSelf);
+    }
+
+    [Fact]
+    public void ANewInstallSignsInToTheAccountsCardsAndBests()
+    {
+        using var first = new Game(languageChosen: true);
+        MainSettings.AddRecord(42, true);
+        first.Run("wait 4.2");
+        SignIn(first);
+        first.Run("tap 100 1800", "tap 100 1800", "tap 1000 100", "tap 100 100", "tap 1000 1800", "wait 10.1");
+        Assert.True(MainSettings.scenes[4].released);
+
+        using var install = new Game(languageChosen: true, account: first.AccountPath);
+        install.Run("wait 4.2");
+        Assert.False(MainSettings.scenes[4].released);
+        SignIn(install);
+        Assert.True(MainSettings.scenes[4].released);
+        Assert.False(MainSettings.scenes[3].released);
+        install.Run("click Canvas/Menu SetMenu 3", "click Canvas/Menu/RecordsPanel ShowWorldwideRecords");
+        Assert.Contains(GPGSIds.leaderboard_easy_mode + ": 42", install.Log);
     }
 
     static string Shorten(string text, int length) => text.Length > length ? text.Substring(0, length - 1) + "." : text;

@@ -13,13 +13,18 @@ using Xunit;
 /// </summary>
 public sealed class Game : IDisposable
 {
-    public readonly string DataPath = Directory.CreateTempSubdirectory("game-test").FullName;
+    readonly string folder = Directory.CreateTempSubdirectory("game-test").FullName;
+    public string DataPath => Path.Combine(folder, "data");
+    /// <summary>The Google Play Games account's file, outside the data folder.</summary>
+    public string AccountPath => Path.Combine(folder, "account.json");
     readonly TextWriter console = Console.Out;
     readonly StringWriter log = new StringWriter();
 
-    public Game(string culture = "en-US", bool languageChosen = false)
+    /// <param name="account">Another run's account file, as a new install signs in to the same account.</param>
+    public Game(string culture = "en-US", bool languageChosen = false, string account = null)
     {
         Environment.SetEnvironmentVariable(Application.DataPathVariable, DataPath);
+        Environment.SetEnvironmentVariable(GooglePlayGames.PlayGamesPlatform.AccountVariable, account ?? AccountPath);
         CultureInfo.CurrentUICulture = new CultureInfo(culture);
         Console.SetOut(log);
         Start(() => { if (languageChosen) PlayerPrefs.SetInt("language_selected", 1); });
@@ -72,6 +77,6 @@ public sealed class Game : IDisposable
     public void Dispose()
     {
         Console.SetOut(console);
-        Directory.Delete(DataPath, true);
+        Directory.Delete(folder, true);
     }
 }
