@@ -89,7 +89,7 @@ public class ItemsSnap : MonoBehaviour, IBeginDragHandler, IEndDragHandler, IEve
     #region Public Methods
     public void SelectItem(int item)
     {
-        if(items.Length == 0 || items.Length < item)
+        if(items.Length == 0 || items.Length <= item)
             return;
 
         selectedItem = item;

@@ -108,7 +108,7 @@ public class UIItemSnap : MonoBehaviour, IBeginDragHandler, IEndDragHandler {
 
     public void SelectItem(int item)
     {
-        if (items == null || items.Length <= 0 || items.Length < item)
+        if (items == null || items.Length <= 0 || items.Length <= item)
         {
             return;
         }

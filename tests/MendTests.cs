@@ -80,4 +80,20 @@ public class MendTests
         Assert.Equal(2, snap.selectedItem);
         Assert.Equal(first + 400, content.localPosition.y, 1);
     }
+
+    [Fact]
+    public void AnUnknownLanguageAndAnIndexPastTheLastItemLeaveTheirChoiceAsItWas()
+    {
+        using var game = new Game(languageChosen: true);
+        MainSettings.scenes[1].released = true;
+        game.Run("wait 4.2", "click Canvas/Menu SetMenu 4", "click Canvas/Menu/OptionsPanel SetLanguage french", "wait 0.1");
+        Assert.Equal("english", Language.currentLanguage);
+        Assert.Equal("Play", Language.GetString("play"));
+        Assert.Equal("english", PlayerPrefs.GetString("language"));
+
+        game.Run("click Canvas/Menu SetMenu 4", "wait 2", "click Canvas/Menu/OptionsPanel/Languages SelectItem 3", "wait 1");
+        Assert.Equal(0, Game.Find<ItemsSnap>("Canvas/Menu/OptionsPanel/Languages").selectedItem);
+        game.Run("click Canvas/Menu SetMenu 2", "wait 2", "click Canvas/Menu/CardsPanel/Yours SelectItem 2", "wait 1");
+        Assert.Equal(0, Game.Find<UIItemSnap>("Canvas/Menu/CardsPanel/Yours").selectedItem);
+    }
 }

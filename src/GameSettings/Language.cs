@@ -87,7 +87,7 @@ namespace GameSettings
             XmlNodeList nodes = document.SelectNodes("languages/" + newLanguage + "/" + STRING);
 
             // Check if node exist
-            if (nodes == null)
+            if (nodes == null || nodes.Count == 0)
             {
                 Debug.LogError("The especified language do not exist.");
                 return;
