@@ -175,7 +175,7 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-        public void Invoke(T0 arg0) { foreach (var call in listeners.ToArray()) call(arg0); }
+        public void Invoke(T0 arg0) { foreach (var call in listeners) call(arg0); }
     }
 }
 
