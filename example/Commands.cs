@@ -130,7 +130,8 @@ public static class Commands
     /// <summary>
     /// drag PATH AMOUNT: pointer down and begin drag, then the Slider's or Scrollbar's value set to
     /// AMOUNT or the ScrollRect's content moved AMOUNT along y, then end drag and pointer up, a frame
-    /// after each.
+    /// after each. The content stops at its ends, as a ScrollRect holds it: its y stays within
+    /// ±(content height − viewport height)/2, where the snap scripts put the first and last items.
     /// </summary>
     static void Drag(string[] words)
     {
@@ -148,7 +149,12 @@ public static class Commands
         Engine.Step();
         if (slider) slider.value = amount;
         else if (scrollbar) scrollbar.value = amount;
-        else scroll.content.localPosition += new Vector3(0, amount);
+        else
+        {
+            float margin = Mathf.Abs(scroll.content.sizeDelta.y - scroll.viewport.sizeDelta.y) / 2;
+            Vector3 position = scroll.content.localPosition;
+            scroll.content.localPosition = new Vector3(position.x, Mathf.Clamp(position.y + amount, -margin, margin), position.z);
+        }
         Engine.Step();
         Own<IEndDragHandler>(target).ForEach(h => h.OnEndDrag(pointer));
         Own<IPointerUpHandler>(target).ForEach(h => h.OnPointerUp(pointer));

@@ -88,6 +88,10 @@ public class MenuTests
         Assert.Equal(1, Game.Find<UIItemSnap>("Canvas/Menu/CardsPanel/Yours").selectedItem);
         game.Run("click Canvas/Menu/CardsPanel Select", "wait 0.1");
         Assert.Equal(1, MainSettings.currentScene);
+
+        string past = game.Run("click Canvas/Menu SetMenu 2", "wait 2", "drag Canvas/Menu/CardsPanel/Yours 3000", "wait 1", "click Canvas/Menu/CardsPanel Select", "wait 0.1");
+        Assert.Equal(1, Game.Find<UIItemSnap>("Canvas/Menu/CardsPanel/Yours").selectedItem);
+        Assert.DoesNotContain("Exception", past);
     }
 
     [Fact]
