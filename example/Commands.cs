@@ -151,7 +151,7 @@ public static class Commands
         else if (scrollbar) scrollbar.value = amount;
         else
         {
-            float margin = Mathf.Abs(scroll.content.sizeDelta.y - scroll.viewport.sizeDelta.y) / 2;
+            float margin = (scroll.content.sizeDelta.y - scroll.viewport.sizeDelta.y) / 2;
             Vector3 position = scroll.content.localPosition;
             scroll.content.localPosition = new Vector3(position.x, Mathf.Clamp(position.y + amount, -margin, margin), position.z);
         }
