@@ -350,7 +350,7 @@ public class GameController : MonoBehaviour {
 			// Force builds up while the filtered value falls; the first frame it stops falling
 			// decides whether a kick fired.
 			if ((newInput.y - oldInput.y) < 0) {	
-				currentForce += (newInput - oldInput).magnitude;
+				currentForce += Mathf.Abs (newInput.y - oldInput.y);
 			}
 			else {
 				if (currentForce >= sensorForce) {

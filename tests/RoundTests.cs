@@ -55,6 +55,13 @@ public class RoundTests
         game.Run("tilt 0 0 -1", "wait 0.05", "tilt 0 0 0", "wait 0.05");
         Assert.Equal(1, GameBehavior.points);
         Assert.True(Behavior.ball.GetComponent<Rigidbody>().velocity.y > 0);
+
+        // The seconds of the game over screen are no force: a slow tilt after a restart kicks nothing.
+        Game.Until(() => OverScreen.activeSelf);
+        game.Run("click Canvas/GameOverScreen RestartGame", "tilt 0 0 -0.06", "tap 500 500");
+        FallIntoWindow();
+        game.Run("tilt 0 0 -0.03", "wait 0.1");
+        Assert.Equal(0, GameBehavior.points);
     }
 
     [Fact]
