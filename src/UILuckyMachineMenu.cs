@@ -23,7 +23,7 @@ public class UILuckyMachineMenu : MonoBehaviour {
 
     public void CloseMenu() {
     	// Cannot close mid-spin or while a card win is waiting for its screen.
-    	if (currentMachine.spinning || won) {
+    	if ((currentMachine != null && currentMachine.spinning) || won) {
     		return;
     	}
     	gameObject.SetActive(false);

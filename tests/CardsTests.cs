@@ -47,6 +47,11 @@ public class CardsTests
         game.Run("click Canvas/Menu/CardsPanel SetTab 1", "click Canvas/Menu/CardsPanel/Store SelectItem 1", "wait 1", "click Canvas/Menu/CardsPanel Select");
         Assert.True(At("Canvas/LuckyMachine/Machines/Level3").activeSelf);
         Assert.False(At("Canvas/LuckyMachine/Machines/Level2").activeSelf);
+        MainSettings.scenes[3].LuckyMachineLevel = 4; // no machine of that level: the menu opens empty and still closes
+        game.Run("click Canvas/LuckyMachine CloseMenu", "click Canvas/Menu/CardsPanel Select");
+        Assert.False(At("Canvas/LuckyMachine/Machines/Level3").activeSelf);
+        game.Run("click Canvas/LuckyMachine CloseMenu");
+        Assert.False(At("Canvas/LuckyMachine").activeSelf);
         game.Run("click Canvas/LuckyMachine SetActive false", "click Canvas/Menu/CardsPanel SetTab 0",
             "click Canvas/Menu/CardsPanel/Yours SelectItem 1", "wait 1", "click Canvas/Menu/CardsPanel Select", "wait 0.1");
         var street = MainSettings.scenes[1];
