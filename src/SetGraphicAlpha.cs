@@ -12,7 +12,7 @@ public class SetGraphicAlpha : MonoBehaviour
     {
         graphic = GetComponent<Graphic>();
         // Start and OnEnable each apply the alpha only in their own mode. Alpha is therefore
-        // applied once at start, or on every enable.
+        // applied once at start, or on every enable from the theme's colour.
         if (!updateOnEnable)
             InernalUpdateAlpha(startAlpha);
     }
@@ -22,7 +22,7 @@ public class SetGraphicAlpha : MonoBehaviour
         if (graphic == null)
             graphic = GetComponent<Graphic>();
         if (updateOnEnable)
-            InernalUpdateAlpha(startAlpha);
+            SetAlpha(startAlpha);
     }
 
     public void SetAlpha(float alphaPorcentage)

@@ -229,6 +229,9 @@ public class MenuTests
         background.SetAlpha(0.5f);
         Assert.Equal(0.5f, image.color.a, 3);
         Assert.Equal(MainSettings.scenes[0].theme.backgroundColor.r, image.color.r);
+        background.updateOnEnable = true;
+        game.Run("click Canvas/Background SetActive false", "click Canvas/Background SetActive true", "click Canvas/Background SetActive false", "click Canvas/Background SetActive true");
+        Assert.Equal(0.8f, image.color.a, 3);
 
         game.Run("click Canvas/Menu SetMenu 2", "click Canvas/Menu/CardsPanel SetTab 1", "click Canvas/Menu/CardsPanel SetTab 1");
         Assert.Equal(0.5f, Game.Find<Image>("Canvas/Menu/CardsPanel/YoursTab").color.a, 3);
