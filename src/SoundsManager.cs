@@ -7,6 +7,8 @@ public class SoundsManager : GameSingleton<SoundsManager>
 
     List<float> volumes = new List<float>();
     List<AudioType> audioTypes = new List<AudioType>();
+    // Kept here, not as the GameObject's tag, which takes only the tags the project defines.
+    List<string> tags = new List<string>();
 
 
     void Update()
@@ -45,7 +47,7 @@ public class SoundsManager : GameSingleton<SoundsManager>
         {
             for (int i = 0; i < audioSources.Count; i++)
             {
-                if (audioSources[i].tag == tag)
+                if (tag != string.Empty && tags[i] == tag)
                 {
                     if (audioSources[i].clip == audio && audioSources[i].isPlaying && !restartIfNeeded)
                         return;
@@ -75,7 +77,7 @@ public class SoundsManager : GameSingleton<SoundsManager>
         }
 
         audioSources[index].Stop();
-        audioSources[index].tag = tag;
+        tags[index] = tag;
         audioSources[index].clip = audio;
         audioSources[index].loop = loop;
         audioSources[index].Play();
@@ -98,7 +100,7 @@ public class SoundsManager : GameSingleton<SoundsManager>
     {
         for (int i = 0; i < audioSources.Count; i++)
         {
-            if (audioSources[i].tag == tag)
+            if (tags[i] == tag)
             {
                 volumes[i] = volume;
             }
@@ -128,6 +130,7 @@ public class SoundsManager : GameSingleton<SoundsManager>
         audioSources.Add(audioSource);
         volumes.Add(1);
         audioTypes.Add(AudioType.SoundFX);
+        tags.Add(string.Empty);
 
         return audioSource;
     }
