@@ -57,11 +57,7 @@ namespace GameSettings
             {
                 if (m_settingsFolderPath == string.Empty)
                 {
-                    // A literal backslash is used as the separator. On platforms that use '/', it
-                    // becomes part of the folder name instead of a separator, so
-                    // settingsFolderPath and resourcesFolderPath can differ in form from
-                    // Path.Combine results.
-                    m_settingsFolderPath = applicationDataPath + @"\KeepyUppyChampion";
+                    m_settingsFolderPath = Path.Combine(applicationDataPath, "KeepyUppyChampion");
 
                     // The folder is created on first access, so reading this property can touch
                     // the disk and throw IO exceptions.
@@ -99,7 +95,7 @@ namespace GameSettings
                 {
                     // The same path as settingsFolderPath, since both bases equal
                     // persistentDataPath.
-                    m_resourcesFolderPath = myDocumentsFolderPath + @"\KeepyUppyChampion";
+                    m_resourcesFolderPath = Path.Combine(myDocumentsFolderPath, "KeepyUppyChampion");
 
                     if (!Directory.Exists(m_resourcesFolderPath))
                     {
