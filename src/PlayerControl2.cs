@@ -88,8 +88,8 @@ public class PlayerControl2 : MonoBehaviour
 
     void KickBall()
     {
-        ballTarget.x = UnityEngine.Random.Range(-1, 1) * currentDifficulty;
-        ballTarget.y = UnityEngine.Random.Range(-1, 1) * currentDifficulty;
+        ballTarget.x = UnityEngine.Random.Range(-1f, 1f) * currentDifficulty;
+        ballTarget.y = UnityEngine.Random.Range(-1f, 1f) * currentDifficulty;
 
         var height = UnityEngine.Random.Range(minKickHeight, maxKickHeight);
         // Launch speed that peaks at exactly this height, v0 = sqrt(2gh). With h = 1 and g = 9.81
