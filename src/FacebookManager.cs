@@ -31,6 +31,7 @@ public class FacebookManager : MonoBehaviour
         screenTexture.Apply();
 
         byte[] dataToSave = screenTexture.EncodeToPNG();
+        Destroy(screenTexture);
 
         // The fixed file name means each share overwrites the previous screenshot.
         string destination = Path.Combine(Application.persistentDataPath, "Keepy Uppy Champion Screenshot.png");
@@ -51,7 +52,7 @@ public class FacebookManager : MonoBehaviour
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
 
             // Set type
-            intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
+            intentObject.Call<AndroidJavaObject>("setType", "image/png");
 
             // Start share intent
             AndroidJavaClass unityClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");

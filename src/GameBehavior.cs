@@ -259,7 +259,7 @@ public class GameBehavior : SceneSingleton<GameBehavior>
         if (!gameOver)
         {
             /* Aumenta a gravidade, aumentando assim a dificuldade */
-            Physics.gravity = new Vector3(0, -(minGravityForce + ((maxGravityForce - minGravityForce) * (points / maxDifficultyPoints))), 0);
+            Physics.gravity = new Vector3(0, -(minGravityForce + ((maxGravityForce - minGravityForce) * Mathf.Clamp01(points / maxDifficultyPoints))), 0);
 
             /* Seta os volumes de acordo com a conduta */
             crowdCheerAudio.volume = Mathf.Lerp(

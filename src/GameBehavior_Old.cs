@@ -168,9 +168,9 @@ public class GameBehavior_Old : MonoBehaviour {
 		
 		float height = ballStartPosition.y - kickHeight;
 		
-		// height / (height * sqrtGravity / 2) reduces to 2 / sqrtGravity, so with gravity 9.81 the
-		// foot starts moving about 0.64 s minus kick_time after the game starts.
-		newKick_startTime = Time.time + (height / ((height * sqrtGravity) / 2)) - kick_time;
+		// The fall from rest takes sqrt(2 * height / gravity): with a height of 1.3 and gravity 9.81
+		// the foot starts moving about 0.51 s minus kick_time after the game starts.
+		newKick_startTime = Time.time + (Mathf.Sqrt (2f * height) / sqrtGravity) - kick_time;
 	}
 	/* GAME CONTROll */
 	

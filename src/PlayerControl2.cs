@@ -64,6 +64,9 @@ public class PlayerControl2 : MonoBehaviour
         // Exponential smoothing of the accelerometer. Each frame moves deltaTime/smoothness of the
         // way to the new reading, so a 0.016 s frame with smoothness 0.1 covers 16% of the gap.
         lastInput = lastInput + (Input.acceleration - lastInput) * (Time.deltaTime / smoothness);
+        // The debug graph's samples of the last maxLength seconds, with their time in w.
+        points.Add(new Vector4(lastInput.x, lastInput.y, lastInput.z, Time.time));
+        points.RemoveAll(p => Time.time - p.w > maxLength);
         var distance = Vector2.Distance(transform.position, ballTarget);
         // The curve is sampled at 1 when standing on the target and at 0 from maxReach outward, so
         // its right end gives the height wanted at close range.
